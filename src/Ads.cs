@@ -54,7 +54,7 @@ public class Ads : SingleMonoDontDestroyOnLoad<Ads>
             {
                 // 隐藏旧的Banner
                 TJAds.RemoveBanner ();
-                TJAds.ShowBanner (new TJAds.Param () { place = TJAds.Place.游戏底部 });
+                TJAds.ShowBanner (new TJAds.Param () { place = TJAds.Place.BOTTOM });
                 finishShow = true;
             }
             yield return new WaitForSecondsRealtime (1);

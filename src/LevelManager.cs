@@ -88,7 +88,7 @@ public class LevelManager : SingleMono<LevelManager>
     {
         yield return new WaitForSeconds(delay);
         TJAds.Param ad = new TJAds.Param();
-        ad.cbi.Add(TJ.DevKit.EventType.曝光, () =>
+        ad.cbi.Add(VELMENEX.DevKit.EventType.曝光, () =>
         {
             // The cooldown resets only when the ad is actually exposed, so a failed show leaves
             // the next pass eligible again.
@@ -212,19 +212,19 @@ public class LevelManager : SingleMono<LevelManager>
             // scale.
             Time.timeScale = 0;
             var al = new TJAds.Param();
-            al.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
+            al.cbi.Add(VELMENEX.DevKit.EventType.发放奖励, () =>
             {
                 helpUsed = true;
                 HelpMe();
                 Time.timeScale = sourceT;
             });
-            al.cbi.Add(TJ.DevKit.EventType.不发奖励, () =>
+            al.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () =>
             {
                 var i = SingleMono<InfoWindow>.Instance;
                 i.ShowInfo("广告播放失败");
                 Time.timeScale = sourceT;
             });
-            al.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
+            al.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
             {
                 var i = SingleMono<InfoWindow>.Instance;
                 i.ShowInfo("广告播放失败");
@@ -240,7 +240,7 @@ public class LevelManager : SingleMono<LevelManager>
 
     }
     /// <summary>
-    /// Spends 100 coins for help; the check reads Money but the deduction writes money.
+    /// Spends 100 coins for help through Money, so MoneyChange reaches the coin label.
     /// </summary>
     public void HelpMeByMoney()
     {
@@ -257,7 +257,7 @@ public class LevelManager : SingleMono<LevelManager>
             i.ShowInfo("鸡蛋币不足 请放弃治疗");
             return;
         }
-        gameManager.saveData.money -= cost;
+        gameManager.saveData.Money -= cost;
         helpUsed = true;
         HelpMe();
     }

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The tests share the engine's static state, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the program afresh: a new engine, its own PlayerPrefs file, no ad service, and the
+/// console captured so that what the game and the SDK log can be read.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    readonly TextWriter console = Console.Out;
+    protected readonly StringWriter Log = new StringWriter();
+    readonly string prefs = Path.GetTempFileName();
+
+    protected GameTest()
+    {
+        File.Delete(prefs);
+        Host.Reset();
+        PlayerPrefs.path = prefs;
+        TJCfg.adOpen = false;
+        TJCfg.GetAdsRates().Clear();
+        Console.SetOut(Log);
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        File.Delete(prefs);
+        Application.platform = RuntimePlatform.LinuxPlayer;
+    }
+
+    /// <summary>Builds a scene as its file would, loads it and runs the frame that loads it.</summary>
+    protected static void Scene(string name, Action build)
+    {
+        Host.Scenes[name] = build;
+        SceneManager.LoadScene(name);
+        Host.Run(2);
+    }
+
+    protected static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent);
+        return go.AddComponent<T>();
+    }
+
+    protected static GameObject Child(string name, Transform parent, bool active = true)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        go.SetActive(active);
+        return go;
+    }
+
+    /// <summary>The GameManager as a scene holds it, with three tips of each kind.</summary>
+    protected static GameManager Manager(GameManager.ProgramRunMode mode, int maxLevel = 10)
+    {
+        var game = Add<GameManager>("GameManager");
+        game.programRunMode = mode;
+        game.maxLevel = maxLevel;
+        game.helpInfos = new List<string> { "h0", "h1", "h2" };
+        game.helpInfosFail = new List<string> { "f0", "f1", "f2" };
+        game.helpInfosPass = new List<string> { "p0", "p1", "p2" };
+        return game;
+    }
+
+    protected static InfoWindow Toasts()
+    {
+        var info = Add<InfoWindow>("InfoWindow");
+        info.prefab = Child("Toast", info.transform);
+        Add<Text>("Text", info.prefab.transform);
+        return info;
+    }
+
+    /// <summary>The texts of the toasts shown so far.</summary>
+    protected static List<string> Shown()
+    {
+        var list = new List<string>();
+        foreach (var t in SingleMono<InfoWindow>.Instance.GetComponentsInChildren<Text>()) list.Add(t.text);
+        return list;
+    }
+
+    /// <summary>Skins owned by the flags given, priced 100, 200, ..., each with three pictures.</summary>
+    protected static GameManager.SkinInfo[] SkinsOf(params bool[] enabled)
+    {
+        var skins = new GameManager.SkinInfo[enabled.Length];
+        for (int i = 0; i < skins.Length; i++)
+            skins[i] = new GameManager.SkinInfo
+            {
+                Enable = enabled[i],
+                price = 100 * (i + 1),
+                icon = new Sprite(),
+                pics = new[] { new Sprite { texture = new Texture() }, new Sprite(), new Sprite() },
+            };
+        return skins;
+    }
+}
