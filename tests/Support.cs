@@ -79,6 +79,43 @@ public abstract class GameTest : IDisposable
         return info;
     }
 
+    /// <summary>Sets a private serialized field, as the scene file would.</summary>
+    protected static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    /// <summary>A level scene: its GameManager, toasts, camera, LevelManager with its panels and the tip window.</summary>
+    protected static LevelManager Level(GameManager.ProgramRunMode mode, int level, Action<GameManager> setup = null)
+    {
+        // A GameManager kept from an earlier scene goes on, as LevelSelect.LoadLevel leaves it.
+        var game = GameObject.FindObjectOfType<GameManager>();
+        if (game) game.programRunMode = mode;
+        Scene("Level" + level.ToString("000"), () =>
+        {
+            game = game ? game : Manager(mode);
+            game.curLevel = level;
+            Toasts();
+            Add<Camera>("Main Camera").gameObject.tag = "MainCamera";
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var manager = Add<LevelManager>("LevelManager");
+            manager.timeScale = 1;
+            var boom = Add<Effect.Boom>("Boom", prefabs.transform);
+            boom.ShrinkBarCount = boom.BlockCount = 0;
+            manager.Boom = boom.gameObject;
+            manager.Pass = Child("Pass", manager.transform);
+            manager.moneyGot = Add<Text>("MoneyGot", manager.Pass.transform);
+            manager.Fail = Child("Fail", manager.transform, false);
+            manager.Skip = Child("Skip", manager.transform, false);
+            manager.MarkWindow = Child("MarkWindow", manager.transform, false);
+            var help = Add<GameHelpInfoWindow>("GameHelpInfoWindow");
+            help.text = Add<Text>("Text", help.transform);
+            setup?.Invoke(game);
+        });
+        return SingleMono<LevelManager>.Instance;
+    }
+
     /// <summary>The texts of the toasts shown so far.</summary>
     protected static List<string> Shown()
     {
@@ -100,5 +137,31 @@ public abstract class GameTest : IDisposable
                 pics = new[] { new Sprite { texture = new Texture() }, new Sprite(), new Sprite() },
             };
         return skins;
+    }
+}
+
+/// <summary>An ad network as the SDK would hold one: ready for the types given, and answering each ad with the events given.</summary>
+public class TestNetwork : TJAds.Api
+{
+    public TJAds.Tag adsTag = TJAds.Tag.channel;
+    public List<TJAds.Type> ready = new List<TJAds.Type>();
+    public List<VELMENEX.DevKit.EventType> answer = new List<VELMENEX.DevKit.EventType>();
+    public List<string> calls = new List<string>();
+
+    public static TestNetwork On(params TJAds.Type[] ready)
+    {
+        var n = VELMENEX.DevKit.TJDK.GO.AddComponent<TestNetwork>();
+        n.ready.AddRange(ready);
+        return n;
+    }
+
+    public override float AdsCounter(TJAds.Type type) { return TJAds.Rate2Counter(type, adsTag); }
+    public override bool ADReady(TJAds.Param param, TJAds.Type type) { return ready.Contains(type); }
+    public override void RemoveAD(TJAds.Param param, TJAds.Type type) { calls.Add("remove " + type + " " + (int)param.place); }
+
+    public override void ShowAD(TJAds.Param param, TJAds.Type type)
+    {
+        calls.Add("show " + type + " " + (int)param.place);
+        foreach (var e in answer) param.cbi.Run(e);
     }
 }
