@@ -170,17 +170,17 @@ public class LevelTests : GameTest
         var level = Level(Mode.Game_SDKFunc, 3);
         level.LevelFail2();
         Host.Run(30);
-        Assert.Empty(network.calls);
+        Assert.Empty(TestNetwork.calls);
 
         level = Level(Mode.Game_SDKFunc, 4);
         level.LevelFail2();
         Host.Run(30);
-        Assert.Equal(new[] { "show normal 0" }, network.calls);
+        Assert.Equal(new[] { "channel show normal 0" }, TestNetwork.calls);
         Assert.Equal(2, SingleMono<GameManager>.Instance.adsCdWaitCur);
         level.LevelFail2();
         level.LevelFail2();
         Host.Run(30);
-        Assert.Single(network.calls);
+        Assert.Single(TestNetwork.calls);
     }
 
     [Fact]

@@ -26,6 +26,7 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.path = prefs;
         TJCfg.adOpen = false;
         TJCfg.GetAdsRates().Clear();
+        TestNetwork.calls.Clear();
         Console.SetOut(Log);
     }
 
@@ -79,11 +80,15 @@ public abstract class GameTest : IDisposable
         return info;
     }
 
-    /// <summary>Sets a private serialized field, as the scene file would.</summary>
-    protected static void Set(object target, string field, object value)
+    static System.Reflection.FieldInfo Field(object target, string field)
     {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+        return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
     }
+
+    /// <summary>Sets a private serialized field, as the scene file would.</summary>
+    protected static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
+
+    protected static T Get<T>(object target, string field) { return (T)Field(target, field).GetValue(target); }
 
     /// <summary>A level scene: its GameManager, toasts, camera, LevelManager with its panels and the tip window.</summary>
     protected static LevelManager Level(GameManager.ProgramRunMode mode, int level, Action<GameManager> setup = null)
@@ -146,7 +151,8 @@ public class TestNetwork : TJAds.Api
     public TJAds.Tag adsTag = TJAds.Tag.channel;
     public List<TJAds.Type> ready = new List<TJAds.Type>();
     public List<VELMENEX.DevKit.EventType> answer = new List<VELMENEX.DevKit.EventType>();
-    public List<string> calls = new List<string>();
+    /// <summary>What the networks were asked, in order, by tag.</summary>
+    public static readonly List<string> calls = new List<string>();
 
     public static TestNetwork On(params TJAds.Type[] ready)
     {
@@ -157,11 +163,11 @@ public class TestNetwork : TJAds.Api
 
     public override float AdsCounter(TJAds.Type type) { return TJAds.Rate2Counter(type, adsTag); }
     public override bool ADReady(TJAds.Param param, TJAds.Type type) { return ready.Contains(type); }
-    public override void RemoveAD(TJAds.Param param, TJAds.Type type) { calls.Add("remove " + type + " " + (int)param.place); }
+    public override void RemoveAD(TJAds.Param param, TJAds.Type type) { calls.Add(adsTag + " remove " + type + " " + (int)param.place); }
 
     public override void ShowAD(TJAds.Param param, TJAds.Type type)
     {
-        calls.Add("show " + type + " " + (int)param.place);
+        calls.Add(adsTag + " show " + type + " " + (int)param.place);
         foreach (var e in answer) param.cbi.Run(e);
     }
 }
