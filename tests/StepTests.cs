@@ -53,6 +53,7 @@ public class StepTests : GameTest
     [Fact]
     public void TheChainIsFixedAtAwakeAndStopsAtADisabledOrClosedStep()
     {
+        // The step disabled at Awake is left out; the breaker disabled later ends the chain.
         var breaker = Chain<People_T_Event>("skip", go =>
         {
             go.AddComponent<PeopleDebug>().enabled = false;
