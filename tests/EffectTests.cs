@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>The boom effect, the fish and the scene helpers.</summary>
 public class EffectTests : GameTest
 {
-    static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+    static float Distance(Vector3 a, Vector3 b) { return ((Vector2)(a - b)).magnitude; }
 
     [Fact]
     public void TheBoomSpreadsItsCirclesBarsAndBlocksThenGoes()

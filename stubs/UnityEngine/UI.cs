@@ -85,7 +85,7 @@ namespace UnityEngine.Events
     {
         [NonSerialized] readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (var call in calls.ToArray()) call(arg0);
         }
