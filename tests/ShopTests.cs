@@ -161,7 +161,8 @@ public class ShopTests : GameTest
         card.textMoney = Add<Text>("Money", card.transform);
         card.textWanSkinCount = Add<Text>("Wan", card.transform);
         card.Bac = Child("Back", card.transform).transform;
-        cards.rewardsList = new[] { new AdsRewardX.Reward { Icon = card, Money = 40, WanSkinCount = 2 } };
+        // A reward is dealt when its Chance is above the draw, so the first is never dealt.
+        cards.rewardsList = new[] { new AdsRewardX.Reward { Icon = card, Money = 999, Chance = 0 }, new AdsRewardX.Reward { Icon = card, Money = 40, WanSkinCount = 2 } };
         cards.NoAdsChance = adsNeed ? -1 : 1;
         cards.adsRewardGrids = new[] { Child("Slot1", cards.transform).transform, Child("Slot2", cards.transform).transform };
         cards.adsRewardGrids[1].position = new Vector3(3, 0, 0);

@@ -158,7 +158,8 @@ public class StepTests : GameTest
         {
             var i = go.AddComponent<PeopleImageProcess>();
             i.target = image;
-            i.controlFill = i.loop = true;
+            i.controlFill = i.controlColor = i.loop = true;
+            i.processColor = fade;
             i.loopCount = 2;
             i.During = 0.5f;
         });
@@ -188,12 +189,14 @@ public class StepTests : GameTest
         Assert.True(a.activeSelf && !b.activeSelf);
         Host.Run(15);
         Assert.InRange(image.fillAmount, 0.4f, 0.6f);
+        Assert.InRange(image.color.b, 0.4f, 0.6f);
         Assert.InRange(camera.backgroundColor.b, 0.15f, 0.35f);
         Assert.Equal(1, parent.childCount);
         Host.Run(135);
         Assert.Equal(new[] { "camera 1.0", "creator 1.5", "delay 1.0", "image 1.0", "process 1.0", "text 1.0" }, ends.OrderBy(e => e));
         Assert.Equal(default(Color).ToString(), camera.backgroundColor.ToString());
         Assert.Equal("b", text.text);
+        Assert.Equal("RGBA(1.000, 1.000, 1.000, 1.000)", image.color.ToString());
         Assert.True(b.activeSelf);
         Assert.Equal(3, parent.childCount);
     }

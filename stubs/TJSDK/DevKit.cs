@@ -45,7 +45,8 @@ namespace VELMENEX.DevKit
         {
             get
             {
-                if (live == null) TJDK.GO.GetInstanceID();
+                // The SDK sets itself up, its Manager included, the first time it is read.
+                if (live == null) _ = TJDK.GO;
                 return live;
             }
         }
