@@ -105,7 +105,7 @@ namespace UnityEngine
             }
             components.Add(component);
             if (component is MonoBehaviour mono) Engine.behaviours.Add(mono);
-            if (activeInHierarchy && Engine.buildingScene == null) Engine.Wake(component);
+            if (activeInHierarchy) Engine.Wake(component);
             return component;
         }
 
@@ -266,15 +266,14 @@ namespace UnityEngine
 
         internal static void Wake(GameObject root)
         {
-            if (buildingScene != null) return;
             foreach (var g in Tree(root).Where(g => g.activeInHierarchy).ToList())
                 foreach (var c in g.components.ToList()) Wake(c);
         }
 
-        /// <summary>Awake once, whether enabled or not; then OnEnable if enabled.</summary>
+        /// <summary>Awake once, whether enabled or not; then OnEnable if enabled. Not while a scene is being built.</summary>
         internal static void Wake(Component component)
         {
-            if (!(component is Behaviour b) || b.destroyed) return;
+            if (buildingScene != null || !(component is Behaviour b) || b.destroyed) return;
             if (!b.awoken)
             {
                 b.awoken = true;
