@@ -22,6 +22,7 @@ public class AdsRewardX : MonoBehaviour
         [NonSerialized]
         //模拟广告需要
         public bool adsNeed = true;
+        public Reward Clone() { return (Reward)MemberwiseClone(); }
     }
     [ArrayEx]
     public Transform[] adsRewardGrids;
@@ -37,7 +38,7 @@ public class AdsRewardX : MonoBehaviour
         {
             int selectChance = UnityEngine.Random.Range(0, maxChance);
             // The last entry's Chance is always above the draw, so First always finds a match.
-            var reward_ = rewardsList.First(r => r.Chance > selectChance);
+            var reward_ = rewardsList.First(r => r.Chance > selectChance).Clone();
             // NoAdsChance is the share of cards that need no ad; 0.1 means about one card in ten.
             reward_.adsNeed = UnityEngine.Random.Range(0, 1f) > NoAdsChance;
             var grid = Instantiate(reward_.Icon);
@@ -58,6 +59,7 @@ public class AdsRewardX : MonoBehaviour
     }
     public void GetRewardFromDaoSelect()
     {
+        selectReward.GetReward();
     }
     public void AniDao(AdsRewardGrid adsG)
     {

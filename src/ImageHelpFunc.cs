@@ -22,7 +22,7 @@ public class ImageHelpFunc : MonoBehaviour
         foreach (var item in images)
         {
             var col = item.color;
-            col.a = a * 255;
+            col.a = a;
             item.color = col;
         }
     }

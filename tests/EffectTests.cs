@@ -173,7 +173,7 @@ public class EffectTests : GameTest
         var images = Add<ImageHelpFunc>("images");
         images.images = new[] { Add<Image>("a"), Add<Image>("b") };
         images.SetColor(Color.red);
-        images.SetColorA(0);
-        Assert.All(images.images, i => Assert.Equal("RGBA(1.000, 0.000, 0.000, 0.000)", i.color.ToString()));
+        images.SetColorA(0.5f);
+        Assert.All(images.images, i => Assert.Equal("RGBA(1.000, 0.000, 0.000, 0.500)", i.color.ToString()));
     }
 }

@@ -176,7 +176,7 @@ public class ShopTests : GameTest
     public void RewardCardsAreDealtTurnedAndPointedAt()
     {
         AdsRewardX cards = null;
-        Menu(0, () => cards = Cards(false));
+        var game = Menu(0, () => cards = Cards(false));
         var grids = cards.GetComponentsInChildren<AdsRewardGrid>();
         Assert.Equal(2, grids.Length);
         Assert.Same(cards.adsRewardGrids[1], grids[1].transform.parent);
@@ -193,6 +193,8 @@ public class ShopTests : GameTest
         // The knife ends its last step short of the card, 40 units above it.
         Assert.InRange(cards.Dao.transform.position.x, 2.8f, 3);
         Assert.InRange(cards.Dao.transform.position.y, 40, 50);
+        cards.GetRewardFromDaoSelect();
+        Assert.Equal(40, game.saveData.Money);
     }
 
     [Fact]
@@ -213,6 +215,10 @@ public class ShopTests : GameTest
         cards.GetComponentsInChildren<AdsRewardGrid>()[0].GetReward();
         Host.Run(5);
         Assert.Equal(40, game.saveData.Money);
+
+        // Each card keeps its own ad draw: its icon shows whether it asks for an ad.
+        Menu(0, () => { cards = Cards(true); cards.NoAdsChance = 0.5f; cards.adsRewardGrids = Enumerable.Range(0, 20).Select(i => Child("Slot", cards.transform).transform).ToArray(); });
+        Assert.All(cards.GetComponentsInChildren<AdsRewardGrid>(), g => Assert.Equal(g.rewardData.adsNeed, g.AdsIcon.enabled));
     }
 
     [Fact]
