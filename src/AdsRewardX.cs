@@ -22,7 +22,10 @@ public class AdsRewardX : MonoBehaviour
         [NonSerialized]
         //模拟广告需要
         public bool adsNeed = true;
-        public Reward Clone() { return (Reward)MemberwiseClone(); }
+        public Reward Clone()
+        {
+            return (Reward)MemberwiseClone();
+        }
     }
     [ArrayEx]
     public Transform[] adsRewardGrids;
