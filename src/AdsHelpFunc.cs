@@ -9,7 +9,7 @@ public class AdsHelpFunc : MonoBehaviour
     /// <summary>
     /// funcReady runs at once. funcSuccess gets true or false when the rewarded video ends. In
     /// development mode both run straight away with true and no ad is shown. If no ad is available,
-    /// only a message is shown and funcSuccess never runs.
+    /// a message is shown and funcSuccess gets false.
     /// </summary>
     public static void FuncByAds(System.Action funcReady, System.Action<bool> funcSuccess)
     {
@@ -37,6 +37,8 @@ public class AdsHelpFunc : MonoBehaviour
         p.cbi.Add (VELMENEX.DevKit.EventType.没有广告, () =>
         {
             SingleMono<InfoWindow>.Instance.ShowInfo ("广告没有准备好");
+            if (funcSuccess != null)
+                funcSuccess(false);
         });
         TJAds.ShowReward(p);
     }
@@ -78,6 +80,7 @@ public class AdsHelpFunc : MonoBehaviour
             else
             {
                 // 不给予解锁
+                gameObject.SetActive(true);
                 SingleMono<InfoWindow>.Instance.ShowInfo("广告播放无效");
                 TJGsa.Event(new TJGsa.Param() { id = "videoM_Fail" });
             }

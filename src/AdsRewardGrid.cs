@@ -74,13 +74,11 @@ public class AdsRewardGrid : MonoBehaviour {
             p.cbi.Add (VELMENEX.DevKit.EventType.没有广告, () =>
             {
                 SingleMono<InfoWindow>.Instance.ShowInfo ("广告没有准备好");
+                finish = false;
             });
             TJAds.ShowReward (p);
 
-            // 播放视频
-            TJSDKBase.Instance.ShowIncent (b => { }, null);
-            // Waits frame by frame until a reward or no-reward callback sets finish. If neither
-            // fires, it keeps waiting and grants nothing.
+            // Waits frame by frame until a reward, no-reward or no-ad callback sets finish.
             while (!finish.HasValue)
             {
                 yield return null;

@@ -185,7 +185,7 @@ public class GameManager : SingleMonoDontDestroyOnLoad<GameManager>
                     Finish = true
                 });
         }
-        PlayerPrefs.Save();
+        Save();
     }
     [ContextMenu("Save")]
     public void Save()
@@ -263,7 +263,7 @@ public class GameManager : SingleMonoDontDestroyOnLoad<GameManager>
 
         saveData.VoiceOn = saveData.VoiceOn;
 
-        bgms.Sort((a, b) => UnityEngine.Random.Range(-1, 2));
+        bgms = bgms.OrderBy(q => UnityEngine.Random.Range(0f, 1f)).ToList();
         SceneManager.sceneLoaded += (A, B) =>
         {
             if (coroutineReward == null)
@@ -348,7 +348,7 @@ public class GameManager : SingleMonoDontDestroyOnLoad<GameManager>
         }
         if (skin >= skinList.Count)
         {
-            for (int i = 0; i < skin - skinList.Count + 1; i++)
+            for (int i = skinList.Count; i <= skin; i++)
             {
                 skinList.Add(false);
             }

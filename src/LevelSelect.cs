@@ -57,7 +57,7 @@ public class LevelSelect : MonoBehaviour
             // after any animation before it.
             ins.GetComponent<Button>().onClick.AddListener(() =>
              {
-                 // A listener is added on every click, so repeated clicks stack loads.
+                 ins.GetComponent<People.PeopleEvent>().events.RemoveAllListeners();
                  ins.GetComponent<People.PeopleEvent>().events.AddListener(() =>
                  {
                      LoadLevel(level);

@@ -25,10 +25,11 @@ public class PeopleTransform : People.PeopleBase
 
     IEnumerator Process(Transform trans)
     {
-        // A zero duration jumps straight to the end position and returns without calling Exit.
+        // A zero duration jumps straight to the end position.
         if (during == 0)
         {
             trans.position += moveOffset;
+            Exit();
             yield break;
         }
         float t = 0;
@@ -45,6 +46,7 @@ public class PeopleTransform : People.PeopleBase
             else
                 t += Time.unscaledDeltaTime;
         }
+        trans.position = end;
         // Each transform runs its own coroutine, so Exit runs once per transform whose move
         // finishes.
         Exit();

@@ -101,6 +101,8 @@ public class ShopTests : GameTest
             code = Add<Code>("Code");
             code.codeStrs = new[] { new Code.CodeStr { head = "GIFTAB", NumberRangeL = 10, NumberRangeR = 99, GiveMoney = 500, GiveSkinNoodle = 1, GiveSkinWan = 2 } };
         });
+        // A save from before the last two bowls were added.
+        game.saveData.skinInfosWan.RemoveRange(1, 2);
         var input = Add<InputField>("Input");
         foreach (var bad in new[] { "GIFTAB00042", "GIFTXX000042", "GIFTAB000100", "GIFTAB00004x" })
         {
@@ -133,6 +135,12 @@ public class ShopTests : GameTest
         Assert.False(button.gameObject.activeSelf);
         Host.Run(61);
         Assert.True(button.gameObject.activeSelf);
+
+        // No ad to show: the button comes back for another try.
+        Application.platform = RuntimePlatform.Android;
+        button.GotMoneyByAds();
+        Assert.True(button.gameObject.activeSelf);
+        Assert.Equal(new[] { "取得了奖励 300鸡蛋币", "广告没有准备好", "广告播放无效" }, Shown());
     }
 
     [Fact]
@@ -208,6 +216,7 @@ public class ShopTests : GameTest
         Host.Run(31);
         Assert.Equal(40, game.saveData.Money);
         Assert.Equal(new[] { true, true, true }, game.saveData.skinInfosWan);
+        Assert.DoesNotContain("ShowIncent", Log.ToString());
 
         Application.platform = RuntimePlatform.Android;
         TestNetwork.On(TJAds.Type.reward1).answer.Add(EventType.不发奖励);

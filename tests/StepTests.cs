@@ -133,6 +133,13 @@ public class StepTests : GameTest
         Assert.Single(ends);
         Host.Run(1);
         Assert.False(chain);
+
+        // As a prefab holds it: the parameter names come through the clone.
+        var held = Add<PeopleAnimator>("held");
+        held.animators = new[] { Add<Animator>("cloned") };
+        held.animatorParaTriggers = new[] { new PeopleAnimator.AnimatorParaTrigger { name = "hit" } };
+        Object.Instantiate(held).Enter();
+        Assert.True(held.animators[0].GetBool("hit"));
     }
 
     [Fact]
@@ -199,6 +206,12 @@ public class StepTests : GameTest
         Assert.Equal("RGBA(1.000, 1.000, 1.000, 1.000)", image.color.ToString());
         Assert.True(b.activeSelf);
         Assert.Equal(3, parent.childCount);
+
+        // Paused: a real-time step still ends.
+        Time.timeScale = 0;
+        Chain<People_T_Event>("paused", go => { var c = go.AddComponent<PeopleCamera>(); c.target = camera; c.realTime = true; });
+        Host.Run(61);
+        Assert.Equal("paused 3.5", ends.Last());
     }
 
     [Fact]
@@ -222,9 +235,10 @@ public class StepTests : GameTest
             t.moveOffset = new Vector3(1, 0, 0);
             t.during = 0.5f;
         });
+        Chain<People_T_Event>("jump", go => go.AddComponent<PeopleTransform>().transforms = new[] { moved });
         Host.Run(70);
-        Assert.Equal(new[] { "move 0.5", "shuffle 1.0" }, ends);
-        Assert.Equal(1, moved.position.x, 1);
+        Assert.Equal(new[] { "jump 0.0", "move 0.5", "shuffle 1.0" }, ends);
+        Assert.Equal(1, moved.position.x);
         var xs = new[] { a.position.x, b.position.x }.OrderBy(x => x).ToArray();
         // Each round stops the moves still running, a frame or two short of their end.
         Assert.Equal(0, xs[0], 0.5);

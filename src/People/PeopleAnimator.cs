@@ -29,9 +29,7 @@ namespace People
             }
             Exit();
         }
-        /// <summary>
-        /// Not serializable itself; only the two subclasses appear in the inspector.
-        /// </summary>
+        [System.Serializable]
         public class AnimatorPara
         {
             public string name;

@@ -28,8 +28,7 @@ namespace People
             Color sourceColor = target.backgroundColor;
             while (t < During)
             {
-                // Uses scaled time even when realTime is set.
-                t += Time.deltaTime;
+                t += realTime ? Time.unscaledDeltaTime : Time.deltaTime;
                 yield return null;
                 if (controlColor)
                 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Linq;
 using Object = UnityEngine.Object;
 
 namespace People
@@ -21,7 +22,7 @@ namespace People
             if (randomOrder)
             {
                 //随即排序
-                targets.Sort((a, b) => UnityEngine.Random.Range(-1, 2));
+                targets = targets.OrderBy(q => UnityEngine.Random.Range(0f, 1f)).ToList();
             }
             // Equal share per item, e.g. 2 s over 4 objects is 0.5 s each; an empty list divides
             // by zero.

@@ -421,14 +421,18 @@ namespace UnityEngine
 
         static readonly Dictionary<Type, FieldInfo[]> serialized = new Dictionary<Type, FieldInfo[]>();
 
-        /// <summary>The fields Unity serializes: public or [SerializeField], not static, not [NonSerialized].</summary>
+        /// <summary>
+        /// The fields Unity serializes: public or [SerializeField], not static, not [NonSerialized]; a plain
+        /// class's base adds its fields only when it is [Serializable] too.
+        /// </summary>
         internal static FieldInfo[] SerializedFields(Type type)
         {
             if (serialized.TryGetValue(type, out var fields)) return fields;
             var list = new List<FieldInfo>();
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
-                list.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && Serializable(f.FieldType)));
+                if (t == type || typeof(Object).IsAssignableFrom(t) || t.IsDefined(typeof(SerializableAttribute), false))
+                    list.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && Serializable(f.FieldType)));
             return serialized[type] = list.ToArray();
         }
 
