@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using System.Linq;
 using Object = UnityEngine.Object;
 
 namespace People
@@ -22,7 +21,7 @@ namespace People
             if (randomOrder)
             {
                 //随即排序
-                targets = targets.OrderBy(q => UnityEngine.Random.Range(0f, 1f)).ToList();
+                RandomSelect(ref targets, targets.Count);
             }
             // Equal share per item, e.g. 2 s over 4 objects is 0.5 s each; an empty list divides
             // by zero.
