@@ -63,8 +63,7 @@ public class LevelManager : SingleMono<LevelManager>
             else
             {
                 TJGsa.Event(new TJGsa.Param { id = "videoS_Fail" });
-                var i = SingleMono<InfoWindow>.Instance;
-                i.ShowInfo("广告播放无效");
+                SingleMono<InfoWindow>.Instance.ShowInfo("广告播放无效");
             }
         });
 
@@ -194,18 +193,17 @@ public class LevelManager : SingleMono<LevelManager>
     bool helpUsed = false;
     public void HelpMeByAds()
     {
-        GameManager gameManager = SingleMono<GameManager>.Instance;
         if (helpUsed)
         {
             SingleMono<InfoWindow>.Instance.ShowInfo("帮助已生效,不需要重复使用");
             return;
         }
         // Debounce of two realtime seconds so repeated taps don't queue several reward ads.
-        if (!(SingleMono<GameManager>.Instance.realTimeReady("helpAds", 2f)))
+        if (!SingleMono<GameManager>.Instance.realTimeReady("helpAds", 2f))
         {
             return;
         }
-        if((int)SingleMono<GameManager>.Instance.programRunMode == (int)GameManager.ProgramRunMode.Game_SDKFunc)
+        if(SingleMono<GameManager>.Instance.programRunMode == GameManager.ProgramRunMode.Game_SDKFunc)
         {
             float sourceT = Time.timeScale;
             // Game is paused while the reward ad plays; every callback restores the captured
@@ -220,19 +218,17 @@ public class LevelManager : SingleMono<LevelManager>
             });
             al.cbi.Add(VELMENEX.DevKit.EventType.不发奖励, () =>
             {
-                var i = SingleMono<InfoWindow>.Instance;
-                i.ShowInfo("广告播放失败");
+                SingleMono<InfoWindow>.Instance.ShowInfo("广告播放失败");
                 Time.timeScale = sourceT;
             });
             al.cbi.Add(VELMENEX.DevKit.EventType.没有广告, () =>
             {
-                var i = SingleMono<InfoWindow>.Instance;
-                i.ShowInfo("广告播放失败");
+                SingleMono<InfoWindow>.Instance.ShowInfo("广告播放失败");
                 Time.timeScale = sourceT;
             });
             TJAds.ShowReward(al);
         }
-        else if ((int)SingleMono<GameManager>.Instance.programRunMode == (int)GameManager.ProgramRunMode.Game_Development)
+        else if (SingleMono<GameManager>.Instance.programRunMode == GameManager.ProgramRunMode.Game_Development)
         {
             helpUsed = true;
             HelpMe();
@@ -253,8 +249,7 @@ public class LevelManager : SingleMono<LevelManager>
         }
         if (gameManager.saveData.Money < cost)
         {
-            var i = SingleMono<InfoWindow>.Instance;
-            i.ShowInfo("鸡蛋币不足 请放弃治疗");
+            SingleMono<InfoWindow>.Instance.ShowInfo("鸡蛋币不足 请放弃治疗");
             return;
         }
         gameManager.saveData.Money -= cost;
@@ -271,7 +266,6 @@ public class LevelManager : SingleMono<LevelManager>
         gameManager.WanSizeOffset += 0.2f;
         gameManager.gameSpeedOffset -= 0.2f;
         gameManager.FreshHelpsImmediate();
-        var i = SingleMono<InfoWindow>.Instance;
-        i.ShowInfo("帮助已生效");
+        SingleMono<InfoWindow>.Instance.ShowInfo("帮助已生效");
     }
 }

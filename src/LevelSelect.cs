@@ -83,8 +83,7 @@ public class LevelSelect : MonoBehaviour
         // Levels past LevelMaxS are refused except in development mode.
         if (l > LevelMaxS && SingleMono<GameManager>.Instance.programRunMode != GameManager.ProgramRunMode.Game_Development)
         {
-            var i = SingleMono<InfoWindow>.Instance;
-            i.ShowInfo("没有下一关了");
+            SingleMono<InfoWindow>.Instance.ShowInfo("没有下一关了");
             return;
         }
         SingleMono<GameManager>.Instance.curLevel = l;
