@@ -29,14 +29,14 @@ public class LevelManager : SingleMono<LevelManager>
         // The inspector value is kept as the base so each help refresh rescales from it instead of
         // compounding on an already scaled value.
         timeScaleSource = timeScale;
-        Action a = () =>
+        Action timeScaleFresh = () =>
         {
             timeScale = timeScaleSource * SingleMono<GameManager>.Instance.GameSpeed;
         };
-        a();
+        timeScaleFresh();
         // Re-run whenever helps change, so a help that alters GameSpeed updates timeScale; note
         // Time.timeScale itself is only set once here.
-        SingleMono<GameManager>.Instance.FreshHelpsImmediate_ += a;
+        SingleMono<GameManager>.Instance.FreshHelpsImmediate_ += timeScaleFresh;
         Time.timeScale = timeScale;
     }
     private void OnDestroy()
