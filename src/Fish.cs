@@ -47,7 +47,7 @@ public class Fish : MonoBehaviour
         // Stops attackDistance short of the tail, on the line from the fish. Example: fish at
         // (3,0), tail at the origin, and a distance of 0.5 give (0.5,0).
         Vector2 p2 = (p1 - (Vector2)target.transform.position).normalized * attackDistance + (Vector2)target.transform.position;
-        float angle = Mathf.Atan2(target.transform.position.y- p1.y, target.transform.position.x - p1.x) * 180 / Mathf.PI;
+        float angle = Mathf.Atan2(target.transform.position.y- p1.y, target.transform.position.x - p1.x) * Mathf.Rad2Deg;
         // 实现攻击朝向
         a = rg2.gameObject.transform.position;
         b = target.transform.position;
