@@ -83,7 +83,7 @@ public class AdsRewardGrid : MonoBehaviour {
             {
                 yield return null;
             }
-            if (finish.Value == true && finish.HasValue)
+            if (finish.Value)
             {
                 giveReward = true;
             }

@@ -29,10 +29,9 @@ public class RandomPlayer : MonoBehaviour
         {
             item.simulated = false;
         }
-        var trans = transform;
         // The offset is scaled by the x distance to `one`. For example, PosRandomOffset (1,2) with
         // a distance of 3 gives up to ±3 in x and ±6 in y.
-        trans.position += new Vector3(Random.Range(-PosRandomOffset.x, PosRandomOffset.x), Random.Range(-PosRandomOffset.y, PosRandomOffset.y), 0) * (one.position.x - transform.position.x) / 1;
+        transform.position += new Vector3(Random.Range(-PosRandomOffset.x, PosRandomOffset.x), Random.Range(-PosRandomOffset.y, PosRandomOffset.y), 0) * (one.position.x - transform.position.x);
         // The float overload is used, so the delay can be any value from 0 to TimeEnableRandom.
         yield return new WaitForSeconds(Random.Range(0, TimeEnableRandom));
         foreach (var item in controlsUntilTimein)
@@ -49,7 +48,7 @@ public class RandomPlayer : MonoBehaviour
     private void OnDrawGizmosSelected()
     {
         // Twice the scale, because the box drawn has full width while the offset is a half extent.
-        float off = (one.position.x - transform.position.x) / 1 * 2;
+        float off = (one.position.x - transform.position.x) * 2;
         Gizmos.DrawWireCube(transform.position, new Vector2(PosRandomOffset.x * off, PosRandomOffset.y * off));
     }
 }

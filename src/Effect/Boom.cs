@@ -136,8 +136,7 @@ namespace Effect
 					a = Vector3.down;b = Vector3.right;
 					break;
 			}
-			var dd = Vector3.Lerp(a, b, UnityEngine.Random.Range(0, 1f)).normalized;
-			return dd;
+			return Vector3.Lerp(a, b, UnityEngine.Random.Range(0, 1f)).normalized;
 		}
 		/// <summary>
 		/// Destroys m's object after destroyTime scaled seconds. m must stay active for the wait to

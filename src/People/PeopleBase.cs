@@ -16,7 +16,7 @@ namespace People
         {
             // The chain is fixed at Awake; components enabled or disabled later don't change who
             // is Next, though a disabled Next is skipped at Exit.
-            PeopleBase[] all = GetComponents<PeopleBase>().Where(q => { var b = true;  return q.enabled == b; }).ToArray();
+            PeopleBase[] all = GetComponents<PeopleBase>().Where(q => q.enabled).ToArray();
             for(int i = 0; i < all.Length; i++)
             {
                 if (all[i] == this)
