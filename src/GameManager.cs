@@ -306,12 +306,12 @@ public class GameManager : SingleMonoDontDestroyOnLoad<GameManager>
         List<bool> skinList;
         if (SkinEnable(skin, isNoodleSkin, out skinInfos, out skinList))
             return true;
-        int pirce = skinInfos[skin].price;//价格
-        if ((saveData.Money - pirce) < 0)
+        int price = skinInfos[skin].price;//价格
+        if ((saveData.Money - price) < 0)
         {
             return false;
         }
-        saveData.Money -= pirce;
+        saveData.Money -= price;
         skinList[skin] = true;
         Save();
         return true;

@@ -71,7 +71,7 @@ public class LevelSelect : MonoBehaviour
     public static void LoadLevel(int l)
     {
         // Scene names are zero-padded to three digits, e.g. level 7 loads "Level007".
-        string scenceName = "Level" + l.ToString("000");
+        string sceneName = "Level" + l.ToString("000");
         TJGsa.Event(new TJGsa.Param
         {
             id = "loadLevel",
@@ -87,6 +87,6 @@ public class LevelSelect : MonoBehaviour
             return;
         }
         SingleMono<GameManager>.Instance.curLevel = l;
-        SceneManager.LoadScene(scenceName);
+        SceneManager.LoadScene(sceneName);
     }
 }
