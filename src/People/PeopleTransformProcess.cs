@@ -31,7 +31,7 @@ namespace People
                 var coroutines = new List<Coroutine>();
                 // Positions are read at the start of each round, then ordered by a random key, so
                 // every target ends on a position some target held.
-                var positions = targets.Select(q => q.position).ToArray().OrderBy(q => Random.Range(0f, 10f)).ToArray();
+                var positions = targets.Select(q => q.position).OrderBy(q => Random.Range(0f, 10f)).ToArray();
                 for (int i = 0; i < positions.Length; i++)
                 {
                     var c = StartCoroutine(moveTarget(targets[i], positions[i], wait));
